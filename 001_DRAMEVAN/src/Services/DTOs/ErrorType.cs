@@ -1,0 +1,14 @@
+namespace DRAMEVAN.Services.DTOs
+{
+    /// <summary>
+    /// None means success; ApiError covers backend or transport failures.
+    /// </summary>
+    public enum ErrorType
+    {
+        None,
+        ArticleNotFound,
+        MasterCartonMismatch,
+        MasterCartonDuplicate,
+        ApiError
+    }
+}

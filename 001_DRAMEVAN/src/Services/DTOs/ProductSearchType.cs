@@ -1,0 +1,11 @@
+namespace DRAMEVAN.Services.DTOs
+{
+    /// <summary>
+    /// Chooses which product identifier a search matches on.
+    /// </summary>
+    public enum ProductSearchType
+    {
+        Fnsku,
+        ModelNumber
+    }
+}

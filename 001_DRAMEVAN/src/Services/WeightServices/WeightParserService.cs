@@ -1,0 +1,124 @@
+using DRAMEVAN.Services.DTOs;
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+
+namespace DRAMEVAN.Services.WeightServices;
+
+/// <summary>
+/// Turns raw scale text into a weight for whichever scale type the config selects, and raises
+/// WeightParsed for every input.
+/// </summary>
+public class WeightParserService(ConfigService configService)
+{
+    private readonly ConfigService _configService = configService;
+
+    public event Action<WeightParsingResult>? WeightParsed;
+
+    public void ParseWeight(string data)
+    {
+        if (string.IsNullOrWhiteSpace(data))
+        {
+            // Empty input often means the other scale type is connected, so the hint names the
+            // opposite scale.
+            var emptyResult = new WeightParsingResult(
+                Success: false,
+                Weight: 0,
+                Message: null,
+                Detail: _configService.CurrentConfig.BigWeighingScale
+                    ? "No data received. Connected device might be a SMALL weighing scale."
+                    : "No data received. Connected device might be a BIG weighing scale."
+            );
+
+            WeightParsed?.Invoke(emptyResult);
+            return;
+        }
+
+        bool success;
+        double weight;
+        string connectedScaleName;
+        string missingScaleName;
+
+        if (_configService.CurrentConfig.BigWeighingScale)
+        {
+            success = ParseBigScaleWeight(data, out weight);
+            connectedScaleName = "Big";
+            missingScaleName = "Small";
+        }
+        else
+        {
+            success = ParseSmallScaleWeight(data, out weight);
+            connectedScaleName = "Small";
+            missingScaleName = "Big";
+        }
+
+        var result = new WeightParsingResult(
+            Success: success,
+            Weight: success ? weight : 0,
+            Message: success ? $"Machine connected ({connectedScaleName} Scale)" : null,
+            Detail: success ? null : $"No data parsed. Possibly {missingScaleName} scale connected."
+        );
+
+        WeightParsed?.Invoke(result);
+    }
+
+    private bool ParseSmallScaleWeight(string message, out double weight)
+    {
+        weight = 0;
+
+        // Example:
+        // " kg\r\n9.862 kg\r\n"
+
+        var match = Regex.Match(message, @"(\d+(\.\d+)?) kg");
+
+        if (!match.Success)
+            return false;
+
+        return double.TryParse(
+            match.Groups[1].Value,
+            NumberStyles.Any,
+            CultureInfo.InvariantCulture,
+            out weight
+        );
+    }
+
+    private bool ParseBigScaleWeight(string message, out double weight)
+    {
+        weight = 0;
+        double? latestWeight = null;
+
+        // This scale sends '='-separated frames with the digits reversed. Each frame is reversed
+        // before parsing.
+        var parts = message.Split('=');
+
+        foreach (var part in parts)
+        {
+            // The trailing '.' is removed first, since after reversal it would become a leading
+            // dot.
+            var trimmedPart = part.Trim().TrimEnd('.');
+
+            if (string.IsNullOrEmpty(trimmedPart))
+            {
+                continue;
+            }
+
+            var reversedPart = new string(trimmedPart.Reverse().ToArray());
+
+            if (double.TryParse(
+                    reversedPart,
+                    NumberStyles.Any,
+                    CultureInfo.InvariantCulture,
+                    out var parsedWeight))
+                latestWeight = parsedWeight;
+        }
+
+        if (latestWeight == null)
+        {
+            return false;
+        }
+
+        weight = latestWeight.Value;
+        return true;
+    }
+}
