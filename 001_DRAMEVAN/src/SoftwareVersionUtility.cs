@@ -7,8 +7,10 @@ namespace DRAMEVAN
     public class SoftwareVersionUtility
     {
 
-        public string SvnUrlPKG = "http://svn.example:7700/svn/Technology/Tracker%20Utils/DRAMEVAN/Publish/";
-        public string SvnUrlPKG_softVersion = "http://svn.example:7700/svn/Technology/Tracker%20Utils/DRAMEVAN/SoftwareVersion.txt";
+        // The setting DRAMEVAN_UPDATE_URL points the check at another published location.
+        private static readonly string PublishedUrl = Environment.GetEnvironmentVariable("DRAMEVAN_UPDATE_URL") ?? "http://svn.example:7700/svn/Technology/Tracker%20Utils/DRAMEVAN/";
+        public string SvnUrlPKG = PublishedUrl + "Publish/";
+        public string SvnUrlPKG_softVersion = PublishedUrl + "SoftwareVersion.txt";
         private string UserName = "svc.user";
         private string Pass = "<password>";
 

@@ -1,4 +1,3 @@
-using DRAMEVAN.Properties;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;

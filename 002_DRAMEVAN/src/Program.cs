@@ -2,11 +2,8 @@ using System;
 using System.Diagnostics;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using MaterialSkin;
-using MaterialSkin.Controls;
 using System.Net.Http;
 using MySql.Data.MySqlClient;
-using MySqlX.XDevAPI.Relational;
 
 namespace DRAMEVAN
 {
@@ -31,21 +28,59 @@ namespace DRAMEVAN
             Debug.WriteLine("Waiting for database setup checks..");
             // Creates the tables before any form opens, so a SQLite failure shows up before the UI
             // starts.
-            LiteDbClass db = new LiteDbClass();
-            db.CheckAndCreateDb();
+            SQLiteDb.SqLiteDb db = new SQLiteDb.SqLiteDb();
+            db.InitializeDatabase();
             Debug.WriteLine("DRAMEVAN app started..");
 
             // Hide the console window
-            var handle = GetConsoleWindow();
-            // 0 is SW_HIDE. Without a console the handle is zero and nothing is hidden.
-            ShowWindow(handle, 0);
+            try
+            {
+                var handle = GetConsoleWindow();
+                // 0 is SW_HIDE. Without a console the handle is zero and nothing is hidden.
+                ShowWindow(handle, 0);
+            }
+            catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
+            {
+                // A host without kernel32/user32 has no console window to hide.
+            }
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            // Only LoginForm is started here; the application exits when its message loop ends.
-            Application.Run(new LoginForm());
 
-          
+            // A newer published version is downloaded first; once its installer is started this
+            // version ends, otherwise it keeps running.
+            UpdateInfo? update = UpdateService.GetNewerVersionAsync().GetAwaiter().GetResult();
+            if (update != null)
+            {
+                using var updateForm = new UpdateDownloadForm(update);
+                updateForm.ShowDialog();
+                if (updateForm.InstallerStarted)
+                    return;
+            }
+
+            // The login window and the main window take turns as the context's main form; the
+            // application exits when the current one is closed.
+            var context = new ApplicationContext();
+            void ShowLogin()
+            {
+                var loginForm = new LoginForm();
+                loginForm.LoginSuccess += userName =>
+                {
+                    var mainForm = new MainForm(userName);
+                    mainForm.Logout += () =>
+                    {
+                        ShowLogin();
+                        mainForm.Close();
+                    };
+                    context.MainForm = mainForm;
+                    mainForm.Show();
+                    loginForm.Close();
+                };
+                context.MainForm = loginForm;
+                loginForm.Show();
+            }
+            ShowLogin();
+            Application.Run(context);
         }
     }
 }

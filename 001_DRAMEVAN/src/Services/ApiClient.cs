@@ -15,9 +15,10 @@ namespace DRAMEVAN.Services
         private const bool USE_LOCAL_API = false;
         private const string LOCAL_BASE_URL = "https://localhost:7271/";
         private const string DEPLOYED_BASE_URL = "http://192.168.2.174:8080/";
-        private const string _authenticationUrl = "https://portal.example/misarex/rest/auth/user/";
+        // The settings DRAMEVAN_AUTH_URL and DRAMEVAN_API_URL point the client at another server.
+        private static readonly string _authenticationUrl = Environment.GetEnvironmentVariable("DRAMEVAN_AUTH_URL") ?? "https://portal.example/misarex/rest/auth/user/";
 
-        private static readonly string _misarexBaseUrl = USE_LOCAL_API ? LOCAL_BASE_URL : DEPLOYED_BASE_URL;
+        private static readonly string _misarexBaseUrl = Environment.GetEnvironmentVariable("DRAMEVAN_API_URL") ?? (USE_LOCAL_API ? LOCAL_BASE_URL : DEPLOYED_BASE_URL);
         private static readonly string _skuDetailUrl = _misarexBaseUrl + "api/Product/details/v2";
         private static readonly string _productSyncUrl = _misarexBaseUrl + "api/Product/sync";
         private static readonly string _syncCartonVerificationLogUrl = _misarexBaseUrl + "api/CartonVerificationLogs/sync";

@@ -56,7 +56,7 @@ namespace DRAMEVAN.Services
 
                 string plain = CryptoHelper.DecryptBytes(encryptedBytes, _cryptoPassword);
 
-                var parts = plain.Split('|', 2);
+                var parts = plain.Split(new[] { '|' }, 2);
                 if (parts.Length < 2) return false;
 
                 username = parts[0];

@@ -1,3 +1,4 @@
+using DRAMEVAN.Services.DTOs;
 using System;
 using System.Collections.Generic;
 using System.Linq;
