@@ -25,6 +25,11 @@ namespace Guna.UI2.WinForms
 
     public class Guna2HtmlLabel : Label
     {
+        public Guna2HtmlLabel()
+        {
+            // The original sizes itself to its text unless told otherwise.
+            AutoSize = true;
+        }
     }
 
     public class Guna2DataGridView : DataGridView
@@ -45,6 +50,20 @@ namespace Guna.UI2.WinForms
         public ControlState FocusedState { get; } = new ControlState();
         public CustomizableEdges CustomizableEdges { get; set; } = new CustomizableEdges();
         public ShadowDecoration ShadowDecoration { get; } = new ShadowDecoration();
+
+        /// <summary>
+        /// A transparent back colour only shows around the original's rounded box, so the box
+        /// itself keeps its fill.
+        /// </summary>
+        public override Color BackColor
+        {
+            get => base.BackColor;
+            set
+            {
+                if (value.A == 255)
+                    base.BackColor = value;
+            }
+        }
 
         protected override void OnDrawItem(DrawItemEventArgs e)
         {

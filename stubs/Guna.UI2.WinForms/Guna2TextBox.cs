@@ -24,7 +24,7 @@ namespace Guna.UI2.WinForms
             // The designers give these boxes their own height.
             AutoSize = false;
             _placeholder = new Label { Dock = DockStyle.Fill, ForeColor = Color.Gray, Cursor = Cursors.IBeam };
-            _placeholder.Click += (s, e) => Focus();
+            _placeholder.MouseDown += (s, e) => Focus();
             _iconRight = new PictureBox { Dock = DockStyle.Right, SizeMode = PictureBoxSizeMode.Zoom, Visible = false };
             _iconRight.Click += (s, e) => IconRightClick?.Invoke(this, e);
             Controls.Add(_placeholder);

@@ -1280,8 +1280,9 @@ namespace DRAMEVAN.SQLiteDb
                                     continue;
                                 }
 
-                                // Skip columns that contain PRIMARY KEY or AUTOINCREMENT because SQLite doesn't support adding them
-                                bool isPrimaryOrAutoincrement = column.DataType.IndexOf("PRIMARY", StringComparison.OrdinalIgnoreCase) >= 0
+                                // Skip columns that contain PRIMARY KEY or AUTOINCREMENT because SQLite doesn't support adding them;
+                                // a table's key, such as "PRIMARY KEY(FNSKU, MARKET_PLACE)", stands in the name.
+                                bool isPrimaryOrAutoincrement = (column.Name + " " + column.DataType).IndexOf("PRIMARY", StringComparison.OrdinalIgnoreCase) >= 0
                                     || column.DataType.IndexOf("AUTOINCREMENT", StringComparison.OrdinalIgnoreCase) >= 0;
 
                                 if (isPrimaryOrAutoincrement)
