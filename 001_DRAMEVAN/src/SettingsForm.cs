@@ -67,7 +67,8 @@ namespace DRAMEVAN
                 await _configService.UpdateConfig(config);
                 AutoClosingMessageBox.Show("Settings saved successfully.", "Success", 1000);
                 // Close only on success; on failure the dialog stays open with the user's edits
-                // intact so they can retry.
+                // intact so they can retry. Mono ignores Close on a disabled form.
+                Enabled = true;
                 Close();
             }
             catch (Exception ex)

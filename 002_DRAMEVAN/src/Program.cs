@@ -74,7 +74,9 @@ namespace DRAMEVAN
                     };
                     context.MainForm = mainForm;
                     mainForm.Show();
-                    loginForm.Close();
+                    // Closed after the login click has finished and enabled the form again; Mono
+                    // ignores Close on a disabled form.
+                    loginForm.BeginInvoke(new Action(loginForm.Close));
                 };
                 context.MainForm = loginForm;
                 loginForm.Show();

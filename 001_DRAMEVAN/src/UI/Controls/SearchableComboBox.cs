@@ -301,7 +301,9 @@ namespace DRAMEVAN.UI.Controls
             cbSearchable.GotFocus += CbSearchable_GotFocus;
             cbSearchable.Click += CbSearchable_Click;
 
-            AutoScaleMode = AutoScaleMode.Font;
+            // Not scaled to the form's font: MainForm places the fetch button beside this
+            // control's designed size, and a scaled control would cover it.
+            AutoScaleMode = AutoScaleMode.None;
             Controls.Add(cbSearchable);
             Size = new Size(300, 38);
         }
