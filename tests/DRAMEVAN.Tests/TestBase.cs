@@ -20,11 +20,21 @@ public abstract class TestBase
 
     protected readonly SqLiteDb Db;
 
-    static TestBase()
+    /// <summary>
+    /// The repository's folder, above the test assembly's.
+    /// </summary>
+    protected static readonly string RepoRoot = FindRepoRoot();
+
+    private static string FindRepoRoot()
     {
         string root = AppDomain.CurrentDomain.BaseDirectory;
         while (!File.Exists(Path.Combine(root, "DRAMEVAN.csproj")))
             root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar))!;
+        return root;
+    }
+
+    static TestBase()
+    {
 
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
@@ -32,7 +42,7 @@ public abstract class TestBase
         listener.Stop();
 
         var backend = Process.Start(new ProcessStartInfo("python3",
-            $"-u \"{Path.Combine(root, "stubs", "backend", "backend.py")}\" --port {port} --publish-version 9.0.0.0")
+            $"-u \"{Path.Combine(RepoRoot, "stubs", "backend", "backend.py")}\" --port {port} --publish-version 9.0.0.0")
         {
             UseShellExecute = false,
             RedirectStandardOutput = true

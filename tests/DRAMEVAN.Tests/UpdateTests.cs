@@ -20,9 +20,7 @@ public class UpdateTests : TestBase
         var progress = new Progress();
         string path = await UpdateService.DownloadInstallerAsync(update, progress);
 
-        string root = AppDomain.CurrentDomain.BaseDirectory;
-        while (!File.Exists(Path.Combine(root, "DRAMEVAN.csproj"))) root = Path.GetDirectoryName(root.TrimEnd('/'))!;
-        Assert.Equal(File.ReadAllBytes(Path.Combine(root, "stubs", "backend", "installer.sh")), File.ReadAllBytes(path));
+        Assert.Equal(File.ReadAllBytes(Path.Combine(RepoRoot, "stubs", "backend", "installer.sh")), File.ReadAllBytes(path));
         Assert.True(progress.Reports.Count > 1);
         Assert.True(progress.Reports.All(r => r.HasTotalBytes));
         Assert.Equal(100, progress.Reports.Last().Percent);
