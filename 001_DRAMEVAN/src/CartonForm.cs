@@ -31,7 +31,7 @@ namespace DRAMEVAN
         }
 
         /// <summary>
-        /// May be called from a scale thread, so the write is locked; reads in this form are not.
+        /// May be called from a scale thread, so the write and the read are locked.
         /// </summary>
         public void UpdateStableCartonWeight(double stableWeight)
         {
@@ -43,7 +43,10 @@ namespace DRAMEVAN
 
         private decimal GetCartonWeightForEntry()
         {
-            return Convert.ToDecimal(_stableCartonWeight);
+            lock (_weightLock)
+            {
+                return Convert.ToDecimal(_stableCartonWeight);
+            }
         }
 
         private void TxtShippingMark_KeyPress(object sender, KeyPressEventArgs e)
@@ -52,8 +55,9 @@ namespace DRAMEVAN
             if (e.KeyChar != (char)Keys.Enter) return;
             if (string.IsNullOrWhiteSpace(txtShippingMark.Text)) return;
             // Zero or negative weight counts as no weight; the box is cleared so the next scan
-            // starts empty.
-            if (!_configService.CurrentConfig.ByPassWeighingScale && GetCartonWeightForEntry() <= 0)
+            // starts empty. The weight checked here is the one stored.
+            decimal cartonWeight = GetCartonWeightForEntry();
+            if (!_configService.CurrentConfig.ByPassWeighingScale && cartonWeight <= 0)
             {
                 txtShippingMark.Clear();
                 txtShippingMark.Focus();
@@ -77,8 +81,7 @@ namespace DRAMEVAN
                 return;
             }
 
-            // Weight is read again here, so it may differ from the value checked above.
-            _scanningService.CreateCartonEntry(_skuLog.QR, _productionOrderId, GetCartonWeightForEntry());
+            _scanningService.CreateCartonEntry(_skuLog.QR, _productionOrderId, cartonWeight);
             OnCartonComplete?.Invoke(_skuLog.FNSKU, _skuLog.MARKET_PLACE);
             // The form closes only after a good scan; wrong marks keep it open for another try.
             Close();

@@ -32,6 +32,11 @@ namespace DRAMEVAN
         // Create an instance of SQLiteConnection
         private SQLiteConnection connection = new SQLiteConnection(connectionString);
 
+        // The highest Id that the last read of each log table saw; the delete after an upload
+        // stops there, so rows saved during the upload stay for the next one.
+        private long lastReadLogId;
+        private long lastReadCartonLogId;
+
         public LiteDbClass(MainForm mainForm)
         {
             _mainForm = mainForm;
@@ -585,9 +590,8 @@ namespace DRAMEVAN
         }
 
         /// <summary>
-        /// Newest first by RECORD_DATE. Unlike showData, there are no NULL checks. A NULL weight or
-        /// date throws, the catch swallows it, and the list holds only the rows read up to that
-        /// point.
+        /// Newest first by RECORD_DATE. As in showData, a NULL weight or date reads as 0 or
+        /// DateTime.MinValue.
         /// </summary>
         public List<MODELLog> showModelData()
         {
@@ -608,9 +612,9 @@ namespace DRAMEVAN
                                 {
                                     MODEL_NO = reader["MODEL_NO"].ToString(),
                                     QR = reader["QR"].ToString(),
-                                    LIVE_WEIGHT = Convert.ToDecimal(reader["LIVE_WEIGHT"].ToString()),
+                                    LIVE_WEIGHT = reader["LIVE_WEIGHT"] != DBNull.Value ? Convert.ToDecimal(reader["LIVE_WEIGHT"].ToString()) : 0,
                                     SYS_IP = reader["SYS_IP"].ToString(),
-                                    RECORD_DATE = Convert.ToDateTime(reader["RECORD_DATE"]),
+                                    RECORD_DATE = reader["RECORD_DATE"] != DBNull.Value ? Convert.ToDateTime(reader["RECORD_DATE"]) : DateTime.MinValue,
                                     USER_ID = reader["USER_ID"].ToString(),
                                     PC_NAME = reader["PC_NAME"].ToString(),
                                     MARKET_PLACE = reader["MARKET_PLACE"].ToString()
@@ -1172,6 +1176,7 @@ namespace DRAMEVAN
                     {
                         while (await reader.ReadAsync())
                         {
+                            lastReadCartonLogId = Math.Max(lastReadCartonLogId, Convert.ToInt64(reader["Id"]));
                             var log = new MODELLog
                             {
 
@@ -1217,6 +1222,7 @@ namespace DRAMEVAN
                     {
                         while (await reader.ReadAsync())
                         {
+                            lastReadLogId = Math.Max(lastReadLogId, Convert.ToInt64(reader["Id"]));
                             var log = new DailyLog
                             {
                                 FNSKU = reader["FNSKU"] is DBNull ? null : reader["FNSKU"].ToString(),
@@ -1293,8 +1299,8 @@ namespace DRAMEVAN
             return json;
         }
         /// <summary>
-        /// Clears all of DailyLogs inside one transaction, so a failure leaves every row in place.
-        /// Errors are rethrown to the caller.
+        /// Clears DailyLogs up to the last row read, inside one transaction, so a failure leaves
+        /// every row in place. Errors are rethrown to the caller.
         /// </summary>
         public void DeleteAllLogsFromDatabase()
         {
@@ -1303,17 +1309,18 @@ namespace DRAMEVAN
             {
                 try
                 {
-                    using (SQLiteCommand command = new SQLiteCommand("DELETE FROM DailyLogs", connection))
+                    using (SQLiteCommand command = new SQLiteCommand("DELETE FROM DailyLogs WHERE Id <= @lastId", connection))
                     {
+                        command.Parameters.AddWithValue("@lastId", lastReadLogId);
                         command.ExecuteNonQuery();
                     }
                     transaction.Commit();
                 }
                 catch (Exception ex)
                 {
-                    CloseConnection();
                     Console.WriteLine("Error deleting logs: " + ex.Message);
                     transaction.Rollback();
+                    CloseConnection();
                     throw;
                 }
                 finally
@@ -1332,17 +1339,18 @@ namespace DRAMEVAN
             {
                 try
                 {
-                    using (SQLiteCommand command = new SQLiteCommand("DELETE FROM MODELLogs", connection))
+                    using (SQLiteCommand command = new SQLiteCommand("DELETE FROM MODELLogs WHERE Id <= @lastId", connection))
                     {
+                        command.Parameters.AddWithValue("@lastId", lastReadCartonLogId);
                         command.ExecuteNonQuery();
                     }
                     transaction.Commit();
                 }
                 catch (Exception ex)
                 {
-                    CloseConnection();
                     Console.WriteLine("Error deleting logs: " + ex.Message);
                     transaction.Rollback();
+                    CloseConnection();
                     throw;
                 }
                 finally
@@ -1356,11 +1364,11 @@ namespace DRAMEVAN
         /// The order matters. Open, because the reader does not open the connection. Read all logs,
         /// then close before the upload so the network call does not hold the connection. Delete
         /// local rows only after a success status, so a rejected post keeps the logs for another
-        /// attempt. async void means callers cannot await this or catch its exceptions.
+        /// attempt. async void means callers cannot await this, so its errors are shown here.
         /// </summary>
         public async void postDataAsync()
         {
-            HttpClient client = new HttpClient();
+            using HttpClient client = new HttpClient();
             // Allows up to five minutes for a large batch of logs to upload.
             client.Timeout = TimeSpan.FromMinutes(5);
 
@@ -1371,8 +1379,7 @@ namespace DRAMEVAN
                 var logs = await GetAllLogsFromDatabaseAsync();
                 if (logs.Count > 0)
                 {
-                    // Closed here only when there are logs. When the list is empty the connection
-                    // is left as the reader found it.
+                    // Closed before the upload; the finally closes it on the other paths.
                     CloseConnection();
                     string jsonData = ConvertLogsToJson(logs);
                     var content = new StringContent(jsonData, Encoding.UTF8, "application/json");
@@ -1400,9 +1407,14 @@ namespace DRAMEVAN
                     _mainForm.btn_post_data.Enabled = true;
                 }
             }
-            catch (HttpRequestException ex)
+            catch (Exception ex)
             {
                 MessageBox.Show("Error: " + ex.Message);
+                _mainForm.btn_post_data.Enabled = true;
+            }
+            finally
+            {
+                CloseConnection();
             }
         }
 
@@ -1412,7 +1424,7 @@ namespace DRAMEVAN
         /// </summary>
         public async void postDataAsyncCarton()
         {
-            HttpClient client = new HttpClient();
+            using HttpClient client = new HttpClient();
             client.Timeout = TimeSpan.FromMinutes(5);
 
             // Call GetAllLogsFromDatabaseAsyncCarton to load logs
@@ -1445,9 +1457,14 @@ namespace DRAMEVAN
                     _mainForm.btn_post_data.Enabled = true;
                 }
             }
-            catch (HttpRequestException ex)
+            catch (Exception ex)
             {
                 MessageBox.Show("Error: " + ex.Message);
+                _mainForm.btn_post_data.Enabled = true;
+            }
+            finally
+            {
+                CloseConnection();
             }
         }
     }

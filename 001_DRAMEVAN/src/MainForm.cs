@@ -577,7 +577,7 @@ namespace DRAMEVAN
             catch (TaskCanceledException ex)
             {
                 AppLogger.Error("BtnFetchAndSyncData_Click Error", ex);
-                throw new Exception("Request timed out while fetching data.", ex);
+                MessageBox.Show("Request timed out while fetching data.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
             }
             catch (Exception ex)
@@ -970,7 +970,7 @@ namespace DRAMEVAN
 
         private void BtnSaveItemWeight_Click(object sender, EventArgs e)
         {
-            if (_fnsku == string.Empty)
+            if (string.IsNullOrEmpty(_fnsku))
             {
                 AutoClosingMessageBox.Show("Please select row", "Error");
                 return;

@@ -22,7 +22,7 @@ namespace DRAMEVAN
             webClient.Credentials = new NetworkCredential(UserName, Pass);
             //Check Version From SVN Server
             string GetVersionFromSVN;
-            GetVersionFromSVN = webClient.DownloadString(SvnUrlPKG_softVersion);
+            GetVersionFromSVN = await webClient.DownloadStringTaskAsync(SvnUrlPKG_softVersion);
 
             return GetVersionFromSVN;
         }

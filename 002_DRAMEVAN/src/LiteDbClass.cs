@@ -36,13 +36,10 @@ namespace DRAMEVAN
         }
 
         /// <summary>
-        /// Closes a new connection object to the same file, not one returned by OpenConnection.
+        /// Closes and disposes the connection that OpenConnection returned.
         /// </summary>
-        public void CloseConnection()
+        public void CloseConnection(SQLiteConnection connection)
         {
-            string filePath = AppDomain.CurrentDomain.BaseDirectory + @"dramevanDB.db";
-            SQLiteConnection connection = new SQLiteConnection("Data Source=" + filePath + ";Version=3;");
-
             try
             {
                 using (connection)
@@ -70,7 +67,7 @@ namespace DRAMEVAN
                 command.Parameters.AddWithValue("@newSKU", newSKU);
                 command.ExecuteNonQuery();
             }
-            CloseConnection();
+            CloseConnection(connection);
         }
 
         public void InsertRecord<T>(string tableName, T record, string property, string property2)
@@ -84,7 +81,7 @@ namespace DRAMEVAN
                 command.Parameters.AddWithValue($"@{property2}", typeof(T).GetProperty(property2).GetValue(record));
                 command.ExecuteNonQuery();
             }
-            CloseConnection();
+            CloseConnection(connection);
         }
 
         /// <summary>
@@ -95,11 +92,11 @@ namespace DRAMEVAN
         {
             string selectQuery = $"SELECT * FROM {tableName} WHERE SKU = @sku";
 
-            SQLiteConnection connection = OpenConnection();
+            using SQLiteConnection connection = OpenConnection();
             using (SQLiteCommand command = new SQLiteCommand(selectQuery, connection))
             {
                 command.Parameters.AddWithValue("@sku", sku);
-                SQLiteDataReader reader = command.ExecuteReader();
+                using SQLiteDataReader reader = command.ExecuteReader();
                 if (reader.HasRows)
                 {
                     return true;
@@ -118,8 +115,8 @@ namespace DRAMEVAN
             string sqlSelect = "SELECT * FROM SKUlog";
 
             SQLiteConnection connection = OpenConnection();
-            SQLiteCommand cmd = new SQLiteCommand(sqlSelect, connection);
-            SQLiteDataReader reader = cmd.ExecuteReader();
+            using SQLiteCommand cmd = new SQLiteCommand(sqlSelect, connection);
+            using SQLiteDataReader reader = cmd.ExecuteReader();
 
             while (reader.Read())
             {
@@ -134,7 +131,7 @@ namespace DRAMEVAN
                 skuLogs.Add(skuLog);
                 Console.WriteLine($"SKU: {skuLog.SKU}, RUN_COUNTS: {skuLog.RECORD_DATE}, SYS_IP: {skuLog.SYS_IP}, USER_ID: {skuLog.USER_ID}");
             }
-            CloseConnection();
+            CloseConnection(connection);
             return skuLogs;
         }
 
@@ -147,8 +144,8 @@ namespace DRAMEVAN
 
             string sqlSelect = "SELECT * FROM MODELlog";
             SQLiteConnection connection = OpenConnection();
-            SQLiteCommand cmd = new SQLiteCommand(sqlSelect, connection);
-            SQLiteDataReader reader = cmd.ExecuteReader();
+            using SQLiteCommand cmd = new SQLiteCommand(sqlSelect, connection);
+            using SQLiteDataReader reader = cmd.ExecuteReader();
 
             while (reader.Read())
             {
@@ -165,7 +162,7 @@ namespace DRAMEVAN
 
                 Console.WriteLine($"MODEL_NO: {modelLog.MODEL_NO}, CONTAINER_NO: {modelLog.CONTAINER_NO}, RECORD_DATE: {modelLog.RECORD_DATE}, SYS_IP: {modelLog.SYS_IP}, USER_ID: {modelLog.USER_ID}");
             }
-            CloseConnection();
+            CloseConnection(connection);
             return modelLogs;
         }
 
@@ -192,9 +189,9 @@ namespace DRAMEVAN
             if (rowCount == 0)
             {
                 string queryFnskuContainerMapping = $"SELECT {columnFnsku}, {columnContainerNo} FROM FnskuContainerMapping";
-                SQLiteConnection connection = OpenConnection();
-                SQLiteCommand cmd = new SQLiteCommand(queryFnskuContainerMapping, connection);
-                SQLiteDataReader reader = cmd.ExecuteReader();
+                using SQLiteConnection connection = OpenConnection();
+                using SQLiteCommand cmd = new SQLiteCommand(queryFnskuContainerMapping, connection);
+                using SQLiteDataReader reader = cmd.ExecuteReader();
                 int count = 0;
 
                 while (reader.Read())
@@ -243,7 +240,7 @@ namespace DRAMEVAN
                 command.ExecuteNonQuery();
             }
 
-            CloseConnection();
+            CloseConnection(connection);
         }
 
         public void CreateMODELlogTable(string tableName, List<MODELLog.TableColumn> columns)
@@ -258,7 +255,7 @@ namespace DRAMEVAN
                 command.ExecuteNonQuery();
             }
 
-            CloseConnection();
+            CloseConnection(connection);
         }
 
         public void CreateDailylogTable(string tableName, List<DailyLog.TableColumn> columns)
@@ -273,7 +270,7 @@ namespace DRAMEVAN
                 command.ExecuteNonQuery();
             }
 
-            CloseConnection();
+            CloseConnection(connection);
         }
 
         /// <summary>
@@ -306,7 +303,7 @@ namespace DRAMEVAN
                     });
                 }
             };
-            CloseConnection();
+            CloseConnection(connection);
 
             return result;
         }
@@ -334,7 +331,7 @@ namespace DRAMEVAN
                 command.ExecuteNonQuery();
             }
 
-            CloseConnection();
+            CloseConnection(connection);
         }
     }
 }

@@ -41,13 +41,16 @@ namespace DRAMEVAN
         }
 
         /// <summary>
-        /// Returns the first IPv4 address of the first Wi-Fi adapter that is up. With no such
-        /// adapter, wifi is null and the next line throws. Without IPv4 it falls back to the first
-        /// unicast address, which may be IPv6.
+        /// Returns the first IPv4 address of the first Wi-Fi adapter that is up, or else of the
+        /// first other adapter that is up and not loopback; null when there is none. Without IPv4
+        /// it falls back to the first unicast address, which may be IPv6.
         /// </summary>
         public IPAddress GetSystemIp()
         {
-            NetworkInterface wifi = NetworkInterface.GetAllNetworkInterfaces().Where(nic => nic.NetworkInterfaceType == NetworkInterfaceType.Wireless80211 && nic.OperationalStatus == OperationalStatus.Up).FirstOrDefault();
+            NetworkInterface wifi = NetworkInterface.GetAllNetworkInterfaces().Where(nic => nic.NetworkInterfaceType == NetworkInterfaceType.Wireless80211 && nic.OperationalStatus == OperationalStatus.Up).FirstOrDefault()
+                ?? NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault(nic => nic.NetworkInterfaceType != NetworkInterfaceType.Loopback && nic.OperationalStatus == OperationalStatus.Up);
+            if (wifi == null)
+                return null;
 
             foreach (UnicastIPAddressInformation ip in wifi.GetIPProperties().UnicastAddresses.Where(ip => ip.Address.AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork))
             {
@@ -99,7 +102,7 @@ namespace DRAMEVAN
         {
          
 
-            VerifyBarcodeEndpoint(barcode_text_box.Text, "BARCODE", "ENTER");
+            VerifyBarcodeEndpoint(barcode_text_box.Text, "CONTAINER_NO", "ENTER");
             barcode_text_box.Clear();
         }
 
@@ -117,12 +120,12 @@ namespace DRAMEVAN
 
                     try
                     {
-                        var client = new HttpClient();
+                        using var client = new HttpClient();
 
                         
 
                         // Sends {"CONTAINER_NO":"<barcode>"} as text/plain, the StringContent
-                        // default. Only the ENTER request carries this body.
+                        // default, with both the SCAN and the ENTER request.
                         var content = new StringContent(JsonSerializer.Serialize(new { CONTAINER_NO = barcode }));
 
                         if (command == "SCAN")
@@ -131,7 +134,7 @@ namespace DRAMEVAN
 
                             // Only status 200 counts as success. Any other code, including other
                             // 2xx codes, turns the box red.
-                            var verifyResponse = await client.PostAsync(new ConnectionClass().SERVER_URL_CONTAINER + "?CONTAINER_NO=checkFnsku", null);
+                            var verifyResponse = await client.PostAsync(new ConnectionClass().SERVER_URL_CONTAINER + "?CONTAINER_NO=checkFnsku", content);
 
                             if (verifyResponse.StatusCode == System.Net.HttpStatusCode.OK)
                             {

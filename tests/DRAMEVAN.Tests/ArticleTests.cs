@@ -1,3 +1,4 @@
+using System.Data.SQLite;
 using DRAMEVAN.Services;
 using DRAMEVAN.Services.DTOs;
 using DRAMEVAN.SQLiteDb;
@@ -36,6 +37,24 @@ public class ArticleTests : TestBase
         // The cache answers even where the server would refuse the carton's model.
         var cached = await _skuService.GetSkuDataAsync("AMAZON_USA", "B-0000;QR-A3", "X001RED01M");
         Assert.Equal(ErrorType.None, cached.ErrorType);
+    }
+
+    [Fact]
+    public async Task CachedLookup_InAnotherLetterCase_BringsTheArticleBackToToday()
+    {
+        Db.InsertSkuLog(new SKULog { FNSKU = "X003FBU03S", ModelNo = "F-1200", MARKET_PLACE = "AMAZON_USA" });
+        using (var conn = new SqLiteConnectionFactory().CreateOpenConnection())
+        using (var cmd = new SQLiteCommand("UPDATE SKUlogs SET LastAccessedAt = @yesterday", conn))
+        {
+            cmd.Parameters.AddWithValue("@yesterday", DateTime.Now.AddDays(-1));
+            cmd.ExecuteNonQuery();
+        }
+        Assert.Empty(_skuService.GetAllSkuLogs());
+
+        var response = await _skuService.GetSkuDataAsync("AMAZON_USA", "f-1200;QR-G1", null, true);
+
+        Assert.Equal(ErrorType.None, response.ErrorType);
+        Assert.Equal(new[] { "X003FBU03S" }, _skuService.GetAllSkuLogs().Select(l => l.FNSKU));
     }
 
     [Fact]

@@ -161,16 +161,18 @@ public class ScanningTests : TestBase
         _parser.WeightParsed += results.Add;
 
         _parser.ParseWeight("=268.900=268.900");
+        // A read that ends in the middle of the next frame.
+        _parser.ParseWeight("=268.900=26");
         _parser.ParseWeight(" kg\r\n9.862 kg\r\n");
         _configService.CurrentConfig.BigWeighingScale = false;
         _parser.ParseWeight(" kg\r\n9.862 kg\r\n");
         _parser.ParseWeight("");
 
-        Assert.Equal(new[] { true, false, true, false }, results.Select(r => r.Success));
-        Assert.Equal(new[] { 9.862, 0, 9.862, 0 }, results.Select(r => r.Weight));
-        Assert.Equal("No data parsed. Possibly Small scale connected.", results[1].FailureMessage);
-        Assert.Equal("Machine connected (Small Scale)", results[2].SuccessMessage);
-        Assert.Equal("No data received. Connected device might be a BIG weighing scale.", results[3].FailureMessage);
+        Assert.Equal(new[] { true, true, false, true, false }, results.Select(r => r.Success));
+        Assert.Equal(new[] { 9.862, 9.862, 0, 9.862, 0 }, results.Select(r => r.Weight));
+        Assert.Equal("No data parsed. Possibly Small scale connected.", results[2].FailureMessage);
+        Assert.Equal("Machine connected (Small Scale)", results[3].SuccessMessage);
+        Assert.Equal("No data received. Connected device might be a BIG weighing scale.", results[4].FailureMessage);
     }
 
     [Fact]

@@ -11,6 +11,15 @@ public class UpdateTests : TestBase
     }
 
     [Fact]
+    public void VersionCheck_LeavesItsCallerFreeWhileItWaits()
+    {
+        var check = new SoftwareVersionUtility().CheckVersion();
+
+        Assert.False(check.IsCompleted);
+        Assert.Equal("9.0.0.0", check.Result.Trim());
+    }
+
+    [Fact]
     public async Task NewerPublishedVersion_IsDownloadedWithItsProgress()
     {
         var update = await UpdateService.GetNewerVersionAsync();

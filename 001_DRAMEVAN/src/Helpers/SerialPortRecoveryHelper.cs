@@ -84,7 +84,7 @@ namespace DRAMEVAN.Helpers
                 string formattedPort = "COM" + portName.Replace("COM", "");
                 // Escapes backslashes and quotes for the WQL string literal.
                 string escapedPort = formattedPort.Replace("\\", "\\\\").Replace("'", "\\'");
-                using var searcher = new ManagementObjectSearcher($"SELECT * FROM Win32_PnPEntity WHERE Name LIKE '%" + escapedPort + "%'");
+                using var searcher = new ManagementObjectSearcher($"SELECT * FROM Win32_PnPEntity WHERE Name LIKE '%(" + escapedPort + ")%'");
                 foreach (ManagementObject device in searcher.Get())
                 {
                     // Attempt Disable (Requires Admin)
@@ -94,8 +94,8 @@ namespace DRAMEVAN.Helpers
 
                     // Attempt Enable (Requires Admin)
                     device.InvokeMethod("Enable", null);
-                    // Only the first match is toggled, since the LIKE pattern can also match ports
-                    // such as COM30 when looking for COM3.
+                    // Only the first match is toggled; the pattern takes the port with its
+                    // brackets, as in "USB-SERIAL CH340 (COM3)", so COM30 does not match COM3.
                     break;
                 }
             }

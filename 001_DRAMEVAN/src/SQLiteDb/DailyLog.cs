@@ -26,6 +26,12 @@ namespace DRAMEVAN.SQLiteDb
         public bool IS_WEIGHT_WRONG { get; set; }
         public bool IS_FNSKU_WRONG { get; set; }
         public string MODEL_NO { get; set; }
+        /// <summary>
+        /// The article's SKU from SKUlogs, for the daily report; not a DailyLogs column and not
+        /// synced.
+        /// </summary>
+        [System.Text.Json.Serialization.JsonIgnore]
+        public string SKU { get; set; }
         public string WRONG_CARTON { get; set; }
         public string MARKET_PLACE { get; set; }
         public string PC_NAME { get; set; }

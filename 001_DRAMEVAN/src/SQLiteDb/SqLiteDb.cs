@@ -150,9 +150,8 @@ namespace DRAMEVAN.SQLiteDb
                 {
                     using (var conn = _connectionFactory.CreateOpenConnection())
                     {
-                        // Every row of a duplicated (MARKET_PLACE, ModelNo) pair is deleted, not
-                        // just the extra ones. Example: three rows for the same pair leaves zero
-                        // rows, and none of their QR or LastAccessedAt values are kept.
+                        // Of a duplicated (MARKET_PLACE, ModelNo) pair only the newest row is kept.
+                        // Example: three rows for the same pair leave the last one inserted.
                         string deleteDuplicatesQuery = @"
                         DELETE FROM SKUlogs
                         WHERE (MARKET_PLACE, ModelNo) IN (
@@ -160,7 +159,8 @@ namespace DRAMEVAN.SQLiteDb
                             FROM SKUlogs
                             GROUP BY MARKET_PLACE, ModelNo
                             HAVING COUNT(*) > 1
-                        );";
+                        )
+                        AND rowid NOT IN (SELECT MAX(rowid) FROM SKUlogs GROUP BY MARKET_PLACE, ModelNo);";
 
                         using (var cmd = new SQLiteCommand(deleteDuplicatesQuery, conn))
                         {
@@ -278,16 +278,15 @@ namespace DRAMEVAN.SQLiteDb
             {
                 using (var conn = _connectionFactory.CreateOpenConnection())
                 {
-                    // The inputs are trimmed and upper-cased but the column is compared as stored.
-                    // Rows saved in lower case or with spaces are therefore not found here, unlike
-                    // in GetBoxes.
+                    // Both sides are trimmed and upper-cased, as in GetBoxes, so rows saved in
+                    // lower case or with spaces are found too.
                     var normalizedMarketPlace = marketPlace.Trim().ToUpperInvariant();
                     var normalizedSku = sku.Trim().ToUpperInvariant();
 
                     var query = @"SELECT DISTINCT PRODUCTION_ORDER
                                     FROM production_orders
-                                    WHERE MARKET_PLACE = @marketPlace
-                                      AND SKU = @sku";
+                                    WHERE TRIM(UPPER(MARKET_PLACE)) = @marketPlace
+                                      AND TRIM(UPPER(SKU)) = @sku";
 
                     using (var cmd = new SQLiteCommand(query, conn))
                     {
@@ -384,18 +383,17 @@ namespace DRAMEVAN.SQLiteDb
                 {
                     using (var conn = _connectionFactory.CreateOpenConnection())
                     {
-                        // This DELETE matches the raw arguments exactly, with no trimming or case
-                        // change, unlike GetBoxes.
+                        // This DELETE trims and upper-cases both sides, as GetBoxes does.
                         var deleteQuery = @"DELETE FROM production_orders 
-                                     WHERE MARKET_PLACE = @marketPlace 
-                                            AND SKU=@sku 
-                                            AND PRODUCTION_ORDER = @production_order";
+                                     WHERE TRIM(UPPER(MARKET_PLACE)) = @marketPlace 
+                                            AND TRIM(UPPER(SKU)) = @sku 
+                                            AND TRIM(UPPER(PRODUCTION_ORDER)) = @production_order";
 
                         using (var cmd = new SQLiteCommand(deleteQuery, conn))
                         {
-                            cmd.Parameters.AddWithValue("@marketPlace", marketPlace);
-                            cmd.Parameters.AddWithValue("@sku", sku);
-                            cmd.Parameters.AddWithValue("@production_order", productionOrderId);
+                            cmd.Parameters.AddWithValue("@marketPlace", marketPlace.Trim().ToUpperInvariant());
+                            cmd.Parameters.AddWithValue("@sku", sku.Trim().ToUpperInvariant());
+                            cmd.Parameters.AddWithValue("@production_order", productionOrderId.Trim().ToUpperInvariant());
                             cmd.ExecuteNonQuery();
                         }
                     }
@@ -498,6 +496,7 @@ namespace DRAMEVAN.SQLiteDb
                     var query = @"
                                 SELECT 
                                     MODEL_NO,
+                                    (SELECT SKU FROM SKUlogs WHERE SKUlogs.FNSKU = DailyLogs.FNSKU AND SKUlogs.MARKET_PLACE = DailyLogs.MARKET_PLACE) AS SKU,
                                     FNSKU,
                                     MARKET_PLACE,
                                     LIVE_WEIGHT,
@@ -531,6 +530,7 @@ namespace DRAMEVAN.SQLiteDb
                                 var log = new DailyLog
                                 {                                    
                                     MODEL_NO = reader["MODEL_NO"]?.ToString(),
+                                    SKU = reader["SKU"]?.ToString(),
                                     FNSKU = reader["FNSKU"]?.ToString(),
                                     MARKET_PLACE = reader["MARKET_PLACE"]?.ToString(),
                                     LIVE_WEIGHT = reader["LIVE_WEIGHT"] == DBNull.Value ? 0m : Convert.ToDecimal(reader["LIVE_WEIGHT"]),
@@ -1048,7 +1048,7 @@ namespace DRAMEVAN.SQLiteDb
                 var updateQuery = $@"UPDATE SKUlogs
                                 SET LastAccessedAt = @LastAccessedAt
                                 WHERE MARKET_PLACE = @marketplace
-                                AND {searchType} = @value";
+                                AND {searchType} = @value COLLATE NOCASE";
 
                 using (var cmd = new SQLiteCommand(updateQuery, conn))
                 {
@@ -1113,10 +1113,8 @@ namespace DRAMEVAN.SQLiteDb
                             reader.Close();
 
                             // The reader is closed first so the same connection can run the
-                            // UPDATE. The update matches on the caller's searchValue with a plain
-                            // "=", not COLLATE NOCASE, so a value found only through the
-                            // case-insensitive SELECT may update no row and LastAccessedAt stays
-                            // old.
+                            // UPDATE, which matches searchValue case-insensitively as the SELECT
+                            // did.
                             UpdateLastAccessedAt(conn, marketplace, searchType, searchValue, now);
 
                             return result;

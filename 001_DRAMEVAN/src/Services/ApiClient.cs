@@ -33,6 +33,12 @@ namespace DRAMEVAN.Services
             Timeout = TimeSpan.FromSeconds(30)
         };
 
+        // Production order sync may take longer than the shared client's 30 seconds.
+        private static readonly HttpClient _productionOrderHttpClient = new HttpClient
+        {
+            Timeout = TimeSpan.FromSeconds(500)
+        };
+
         public async Task<bool> AuthenticateUserAsync(string username, string password)
         {
             try
@@ -163,7 +169,7 @@ namespace DRAMEVAN.Services
                 Encoding.UTF8,
                 "application/json");
 
-            using var response = await _httpClient.PostAsync(
+            using var response = await _productionOrderHttpClient.PostAsync(
                 _productionOrderSyncUrl,
                 content,
                 cts.Token);
@@ -265,6 +271,7 @@ namespace DRAMEVAN.Services
             catch (Exception ex)
             {
                 AppLogger.Error("Error registering/renaming client pc", ex);
+                throw;
             }
         }
 

@@ -61,6 +61,7 @@ namespace DRAMEVAN.Services
                 new JsonSerializerOptions { WriteIndented = true });
 
             byte[] encryptedBytes = CryptoHelper.EncryptString(json, EncryptPassword);
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(ConfigPath)));
             File.WriteAllBytes(ConfigPath, encryptedBytes);
         }
 

@@ -29,6 +29,7 @@ namespace DRAMEVAN.Services
                 string plain = username + "|" + password;
                 byte[] encryptedBytes = CryptoHelper.EncryptString(plain, _cryptoPassword);
                 string base64 = Convert.ToBase64String(encryptedBytes);
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(_filePath)));
 
                 using var sw = new StreamWriter(_filePath, append: false, encoding: Encoding.UTF8);
                 sw.WriteLine(base64);

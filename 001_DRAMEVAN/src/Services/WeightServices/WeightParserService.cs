@@ -92,11 +92,16 @@ public class WeightParserService(ConfigService configService)
         // before parsing.
         var parts = message.Split('=');
 
-        foreach (var part in parts)
+        for (int i = 0; i < parts.Length; i++)
         {
+            // The last frame may be cut off mid-read; it counts only when no whole frame came
+            // before it.
+            if (i == parts.Length - 1 && latestWeight != null)
+                break;
+
             // The trailing '.' is removed first, since after reversal it would become a leading
             // dot.
-            var trimmedPart = part.Trim().TrimEnd('.');
+            var trimmedPart = parts[i].Trim().TrimEnd('.');
 
             if (string.IsNullOrEmpty(trimmedPart))
             {

@@ -132,6 +132,8 @@ public class WeightScaleReaderService : IDisposable
                 StopSerialPort();
                 if (_serialPort == null || !_serialPort.IsOpen)
                     InitializeSerialPort();
+                // The reopened port gets the full five seconds before the next reconnect.
+                lastDataReceived = DateTime.Now;
             }
             finally
             {

@@ -111,12 +111,12 @@ public class WeightStabilityService
                         Math.Abs(stableWeight - _lastStableWeight.Value) >= _newStableWeightThresholdKg;
 
                     _isStable = true;
-                    _lastStableWeight = stableWeight;
 
-                    // Raised on the change from unstable, or on a shift of at least 0.03 kg.
-                    // Repeated equal readings stay silent.
+                    // Raised on the change from unstable, or on a shift of at least 0.03 kg from
+                    // the weight last reported. Repeated equal readings stay silent.
                     if (wasPreviouslyUnstable || isDifferentStableWeight)
                     {
+                        _lastStableWeight = stableWeight;
                         newlyStableWeight = stableWeight;
                     }
                 }

@@ -111,6 +111,10 @@ namespace DRAMEVAN.UI.Controls
         }
         private void CbSearchable_DropDown(object? sender, EventArgs e)
         {
+            // Opened by the filter's tick: the filtered list stays.
+            if (_suppressTextChanged)
+                return;
+
             // Rebuilds the items before opening while keeping the typed text, so a filtered list
             // is restored to the full source.
             Populate(_itemsList, cbSearchable.Text);
