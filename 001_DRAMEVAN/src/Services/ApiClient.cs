@@ -33,10 +33,11 @@ namespace DRAMEVAN.Services
             Timeout = TimeSpan.FromSeconds(30)
         };
 
-        // Production order sync may take longer than the shared client's 30 seconds.
+        // Production order sync may take longer than the shared client's 30 seconds; its own
+        // CancellationTokenSource bounds it instead.
         private static readonly HttpClient _productionOrderHttpClient = new HttpClient
         {
-            Timeout = TimeSpan.FromSeconds(500)
+            Timeout = Timeout.InfiniteTimeSpan
         };
 
         public async Task<bool> AuthenticateUserAsync(string username, string password)
