@@ -559,7 +559,7 @@ namespace DRAMEVAN
             this.chkFbuArticle.Visible = false;
             this.chkFbuArticle.CheckedChanged += ChkFbuArticle_CheckedChanged;
             // 
-            // 8. flpStatsButtons
+            // flpStatsButtons
             // 
             this.flpStatsButtons.Controls.Add(this.btnReset);
             this.flpStatsButtons.Controls.Add(this.chkFbuArticle);
@@ -567,7 +567,7 @@ namespace DRAMEVAN
             this.flpStatsButtons.Padding = new Padding(10, 5, 0, 0);
             this.flpStatsButtons.WrapContents = false;
             // 
-            // 9. flpProductionStats
+            // flpProductionStats
             // 
             this.flpProductionStats.AutoSize = true;
             this.flpProductionStats.AutoSizeMode = AutoSizeMode.GrowAndShrink;
@@ -578,7 +578,7 @@ namespace DRAMEVAN
             this.flpProductionStats.Controls.Add(this.cardItemCountLocal);
             this.flpProductionStats.Controls.Add(this.flpStatsButtons);
             // 
-            // 10. pnlTopBar
+            // pnlTopBar
             // 
             this.pnlTopBar.Controls.Add(this.pnlUserInfo);
             this.pnlTopBar.Controls.Add(this.flpProductionStats);
@@ -704,7 +704,7 @@ namespace DRAMEVAN
             pnlFnsku.Height = 32;
             this.pnlFnsku.Padding = new Padding(5, 2, 5, 2);
             // 
-            // 36. pnlFooter
+            // pnlFooter
             // 
             this.pnlFooter.BorderStyle = BorderStyle.FixedSingle;
             this.pnlFooter.Dock = DockStyle.Bottom;

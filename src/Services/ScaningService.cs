@@ -16,7 +16,6 @@ public class ScaningService(SKULog skuLog, ConfigService configService, SqLiteDb
 
     public event Action<decimal, decimal, WeightTolerance>? OnAcceptedWeightRangeChanged;
 
-    // Add new events for scan control
     public event Action? ScanShouldBeDisabled;
 
     public event Action? ScanShouldBeEnabled;
