@@ -14,7 +14,7 @@ namespace DRAMEVAN
         /// </summary>
         public string SERVER_URL = "https://catalog.example/cosmos/rest/website/product-detail?data=";
         public string SERVER_URL_CONTAINER = "https://catalog.example/cosmos/rest/get-container-items?containerNo=";
-        public string SERVER_URL_MOEDEL_NO = "https://catalog.example/cosmos/rest/get-product-details?modelNo=";
+        public string SERVER_URL_MODEL_NO = "https://catalog.example/cosmos/rest/get-product-details?modelNo=";
 
         /// <summary>
         /// Failures are only shown in a message box and swallowed, so the caller gets no exception

@@ -35,10 +35,10 @@ namespace DRAMEVAN
         private void LoginForm_Load(object? sender, EventArgs e)
         {
             // Fields stay empty when no saved credentials are read.
-            if (_loginService.TryReadCredentials(out var u, out var p))
+            if (_loginService.TryReadCredentials(out var userName, out var password))
             {
-                txtUserName.Text = u;
-                txtPassword.Text = p;
+                txtUserName.Text = userName;
+                txtPassword.Text = password;
             }
         }
 

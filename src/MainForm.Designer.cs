@@ -48,8 +48,8 @@ namespace DRAMEVAN
         private Guna2DataGridView dataGridView;
         private Panel pnlUserInfo;
         private Guna2TextBox txtItemAverageWeight;
-        private Guna2TextBox txtWeightTolereanceFactor;
-        private Guna2HtmlLabel lblIemAverageWeight;
+        private Guna2TextBox txtWeightToleranceFactor;
+        private Guna2HtmlLabel lblItemAverageWeight;
         private Guna2HtmlLabel lblWeightToleranceFactor;
         private Guna2HtmlLabel lblWeightRange;
         private Guna2HtmlLabel lblFilterMarketplace;
@@ -87,12 +87,12 @@ namespace DRAMEVAN
             pnlFilter = new Panel();
             pnlAddNewArticle = new Panel();
             flpProductionStats = new FlowLayoutPanel();
-            lblIemAverageWeight = new Guna2HtmlLabel();
+            lblItemAverageWeight = new Guna2HtmlLabel();
             lblWeightToleranceFactor = new Guna2HtmlLabel();
             lblWeightRange = new Guna2HtmlLabel();
             lblFilterMarketplace = new Guna2HtmlLabel();
             txtItemAverageWeight = new Guna2TextBox();
-            txtWeightTolereanceFactor = new Guna2TextBox();
+            txtWeightToleranceFactor = new Guna2TextBox();
             cbMarketplace = new Guna2ComboBox();
             cbSearchable = new SearchableComboBox();
             btnSaveItemWeight = new Button();
@@ -392,12 +392,12 @@ namespace DRAMEVAN
             this.btnFetchAndSyncData.UseVisualStyleBackColor = false;
             this.btnFetchAndSyncData.Click += BtnFetchAndSyncData_Click;
             // 
-            // lblIemAverageWeight
+            // lblItemAverageWeight
             // 
-            this.lblIemAverageWeight.AutoSize = true;
-            this.lblIemAverageWeight.BackColor = Color.Transparent;
-            this.lblIemAverageWeight.Location = new System.Drawing.Point(17, 10);
-            this.lblIemAverageWeight.Text = "Average Item Weight (Kg)";
+            this.lblItemAverageWeight.AutoSize = true;
+            this.lblItemAverageWeight.BackColor = Color.Transparent;
+            this.lblItemAverageWeight.Location = new System.Drawing.Point(17, 10);
+            this.lblItemAverageWeight.Text = "Average Item Weight (Kg)";
             // 
             // txtItemAverageWeight
             // 
@@ -411,7 +411,7 @@ namespace DRAMEVAN
             this.txtItemAverageWeight.FocusedState.BorderColor = Color.FromArgb(94, 148, 255);
             this.txtItemAverageWeight.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.txtItemAverageWeight.HoverState.BorderColor = Color.FromArgb(94, 148, 255);
-            this.txtItemAverageWeight.Location = new Point(lblIemAverageWeight.Left, lblIemAverageWeight.Top + lblIemAverageWeight.Height + 5);
+            this.txtItemAverageWeight.Location = new Point(lblItemAverageWeight.Left, lblItemAverageWeight.Top + lblItemAverageWeight.Height + 5);
             this.txtItemAverageWeight.SelectedText = "";
             this.txtItemAverageWeight.ShadowDecoration.CustomizableEdges = new Guna.UI2.WinForms.Suite.CustomizableEdges();
             this.txtItemAverageWeight.Size = new System.Drawing.Size(160, 36);
@@ -422,33 +422,33 @@ namespace DRAMEVAN
             // 
             this.lblWeightToleranceFactor.AutoSize = true;
             this.lblWeightToleranceFactor.BackColor = Color.Transparent;
-            this.lblWeightToleranceFactor.Location = new Point(txtItemAverageWeight.Left + (txtItemAverageWeight.Width) + 35, lblIemAverageWeight.Top);
+            this.lblWeightToleranceFactor.Location = new Point(txtItemAverageWeight.Left + (txtItemAverageWeight.Width) + 35, lblItemAverageWeight.Top);
             this.lblWeightToleranceFactor.Text = "Weight Tolerance Factor (%)";
             // 
-            // txtWeightTolereanceFactor
+            // txtWeightToleranceFactor
             // 
-            this.txtWeightTolereanceFactor.Cursor = Cursors.IBeam;
-            this.txtWeightTolereanceFactor.CustomizableEdges = new Guna.UI2.WinForms.Suite.CustomizableEdges();
-            this.txtWeightTolereanceFactor.DefaultText = "";
-            this.txtWeightTolereanceFactor.DisabledState.BorderColor = Color.FromArgb(208, 208, 208);
-            this.txtWeightTolereanceFactor.DisabledState.FillColor = Color.FromArgb(226, 226, 226);
-            this.txtWeightTolereanceFactor.DisabledState.ForeColor = Color.FromArgb(138, 138, 138);
-            this.txtWeightTolereanceFactor.DisabledState.PlaceholderForeColor = Color.FromArgb(138, 138, 138);
-            this.txtWeightTolereanceFactor.FocusedState.BorderColor = Color.FromArgb(94, 148, 255);
-            this.txtWeightTolereanceFactor.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            this.txtWeightTolereanceFactor.HoverState.BorderColor = Color.FromArgb(94, 148, 255);
-            this.txtWeightTolereanceFactor.Location = new Point(lblWeightToleranceFactor.Left, lblWeightToleranceFactor.Top + lblWeightToleranceFactor.Height + 5);
-            this.txtWeightTolereanceFactor.SelectedText = "";
-            this.txtWeightTolereanceFactor.ShadowDecoration.CustomizableEdges = new Guna.UI2.WinForms.Suite.CustomizableEdges();
-            this.txtWeightTolereanceFactor.Size = new System.Drawing.Size(160, 36);
-            this.txtWeightTolereanceFactor.Text = "0";
-            this.txtWeightTolereanceFactor.KeyPress += TxtItemAverageWeight_KeyPress;
+            this.txtWeightToleranceFactor.Cursor = Cursors.IBeam;
+            this.txtWeightToleranceFactor.CustomizableEdges = new Guna.UI2.WinForms.Suite.CustomizableEdges();
+            this.txtWeightToleranceFactor.DefaultText = "";
+            this.txtWeightToleranceFactor.DisabledState.BorderColor = Color.FromArgb(208, 208, 208);
+            this.txtWeightToleranceFactor.DisabledState.FillColor = Color.FromArgb(226, 226, 226);
+            this.txtWeightToleranceFactor.DisabledState.ForeColor = Color.FromArgb(138, 138, 138);
+            this.txtWeightToleranceFactor.DisabledState.PlaceholderForeColor = Color.FromArgb(138, 138, 138);
+            this.txtWeightToleranceFactor.FocusedState.BorderColor = Color.FromArgb(94, 148, 255);
+            this.txtWeightToleranceFactor.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
+            this.txtWeightToleranceFactor.HoverState.BorderColor = Color.FromArgb(94, 148, 255);
+            this.txtWeightToleranceFactor.Location = new Point(lblWeightToleranceFactor.Left, lblWeightToleranceFactor.Top + lblWeightToleranceFactor.Height + 5);
+            this.txtWeightToleranceFactor.SelectedText = "";
+            this.txtWeightToleranceFactor.ShadowDecoration.CustomizableEdges = new Guna.UI2.WinForms.Suite.CustomizableEdges();
+            this.txtWeightToleranceFactor.Size = new System.Drawing.Size(160, 36);
+            this.txtWeightToleranceFactor.Text = "0";
+            this.txtWeightToleranceFactor.KeyPress += TxtItemAverageWeight_KeyPress;
             // 
             // lblWeightRange
             // 
             this.lblWeightRange.AutoSize = true;
             this.lblWeightRange.BackColor = Color.Transparent;
-            this.lblWeightRange.Location = new Point(txtWeightTolereanceFactor.Left + (txtWeightTolereanceFactor.Width) + 45, lblWeightToleranceFactor.Top);
+            this.lblWeightRange.Location = new Point(txtWeightToleranceFactor.Left + (txtWeightToleranceFactor.Width) + 45, lblWeightToleranceFactor.Top);
             this.lblWeightRange.Font = new Font("Segoe UI", 9F, FontStyle.Regular, GraphicsUnit.Point, 0);
             // 
             // btnSaveItemWeight
@@ -458,7 +458,7 @@ namespace DRAMEVAN
             this.btnSaveItemWeight.Font = new Font("Segoe UI", 10, FontStyle.Bold);
             this.btnSaveItemWeight.FlatStyle = FlatStyle.Flat;
             this.btnSaveItemWeight.ForeColor = System.Drawing.Color.White;
-            this.btnSaveItemWeight.Location = new Point(txtWeightTolereanceFactor.Left + (txtWeightTolereanceFactor.Width) + 45, txtWeightTolereanceFactor.Top + 5);
+            this.btnSaveItemWeight.Location = new Point(txtWeightToleranceFactor.Left + (txtWeightToleranceFactor.Width) + 45, txtWeightToleranceFactor.Top + 5);
             this.btnSaveItemWeight.Text = "Save";
             this.btnSaveItemWeight.UseVisualStyleBackColor = false;
             this.btnSaveItemWeight.Cursor = Cursors.Hand;
@@ -467,9 +467,9 @@ namespace DRAMEVAN
             // pnlItemAverageWeight
             // 
             this.pnlItemAverageWeight.Controls.Add(this.lblWeightToleranceFactor);
-            this.pnlItemAverageWeight.Controls.Add(this.lblIemAverageWeight);
+            this.pnlItemAverageWeight.Controls.Add(this.lblItemAverageWeight);
             this.pnlItemAverageWeight.Controls.Add(this.txtItemAverageWeight);
-            this.pnlItemAverageWeight.Controls.Add(this.txtWeightTolereanceFactor);
+            this.pnlItemAverageWeight.Controls.Add(this.txtWeightToleranceFactor);
             this.pnlItemAverageWeight.Controls.Add(this.lblWeightRange);
             this.pnlItemAverageWeight.Controls.Add(this.btnSaveItemWeight);
             this.pnlItemAverageWeight.Size = new System.Drawing.Size(700, 80);

@@ -27,13 +27,13 @@ namespace DRAMEVAN
         private readonly SKULog _skuLog;
 
         private string _fnsku;
-        private string _previouSku;
+        private string _previousSku;
         /// <summary>
         /// -1 matches neither a real marketplace id nor the placeholder id 0, so the first
         /// PopulateProductionOrder always loads.
         /// </summary>
         private int _previousMarketplaceId = -1;
-        private bool _isfbuCheckedByProgram = false;
+        private bool _isFbuCheckedByProgram = false;
         private System.Windows.Forms.Timer? _backgroundTimer;
 
         private readonly string _userName;
@@ -522,9 +522,9 @@ namespace DRAMEVAN
                 chkFbuArticle.Visible = true;
                 // Setting Checked raises CheckedChanged at once; the layout changes there still
                 // apply.
-                _isfbuCheckedByProgram = true; //So config.IsCurrentArticleFbu is never save to db from _isfbuCheckedByProgram = true
+                _isFbuCheckedByProgram = true; //So config.IsCurrentArticleFbu is never save to db from _isFbuCheckedByProgram = true
                 chkFbuArticle.Checked = config.IsCurrentArticleFbu;
-                _isfbuCheckedByProgram = false;
+                _isFbuCheckedByProgram = false;
             }
             else
             {
@@ -677,7 +677,7 @@ namespace DRAMEVAN
             }
 
             txtItemAverageWeight.Text = acceptedWeightRange.ItemWeight.ToString();
-            txtWeightTolereanceFactor.Text = acceptedWeightRange.WeightToleranceFactor.ToString();
+            txtWeightToleranceFactor.Text = acceptedWeightRange.WeightToleranceFactor.ToString();
 
             lblWeightRange.Text =
                 $"Weight Range: ({lowerLimit:F3} - {upperLimit:F3}) Kg";
@@ -756,14 +756,14 @@ namespace DRAMEVAN
 
             // The reload is skipped when neither the marketplace nor the SKU changed, unless it is
             // forced. ResetUiValues sets the id to -1, which forces the next call to reload.
-            if (marketplace.Id == _previousMarketplaceId && _skuLog.SKU == _previouSku && !forcePopulate)
+            if (marketplace.Id == _previousMarketplaceId && _skuLog.SKU == _previousSku && !forcePopulate)
                 return;
 
             // The state is recorded before the placeholder check, so choosing "--Select--" also
             // counts as a change.
             this._cartonSyncService.MarketPlace = marketplace.Name;
             _previousMarketplaceId = marketplace.Id;
-            _previouSku = _skuLog.SKU;
+            _previousSku = _skuLog.SKU;
 
             if (marketplace.Id == 0)
             {
@@ -916,11 +916,11 @@ namespace DRAMEVAN
             }
 
             if (_configService.CurrentConfig.EnableTolerance &&
-                (!decimal.TryParse(txtWeightTolereanceFactor.Text, out decimal val) || val <= 0))
+                (!decimal.TryParse(txtWeightToleranceFactor.Text, out decimal val) || val <= 0))
             {
                 txtBarCode.Clear();
                 MessageBox.Show("Please provide weight tolerance percentage!");
-                this.BeginInvoke(() => txtWeightTolereanceFactor.Focus());
+                this.BeginInvoke(() => txtWeightToleranceFactor.Focus());
                 return;
             }
 
@@ -982,7 +982,7 @@ namespace DRAMEVAN
                 return;
             }
 
-            if (!decimal.TryParse(txtWeightTolereanceFactor.Text, out decimal val) || val <= 0)
+            if (!decimal.TryParse(txtWeightToleranceFactor.Text, out decimal val) || val <= 0)
             {
                 MessageBox.Show("Please provide weight tolerance percentage!");
                 return;
@@ -1165,7 +1165,7 @@ namespace DRAMEVAN
             txtBarCode.Clear();
 
             txtItemAverageWeight.Text = "0";
-            txtWeightTolereanceFactor.Text = "0";
+            txtWeightToleranceFactor.Text = "0";
             lblWeightRange.Text = string.Empty;
             cbSearchable.ClearComboBox();
             _fnsku = string.Empty;
@@ -1227,7 +1227,7 @@ namespace DRAMEVAN
 
             // The layout above always changes; only the save is skipped when the change came from
             // code.
-            if (_isfbuCheckedByProgram)
+            if (_isFbuCheckedByProgram)
                 return;
             // Each setting is copied by hand and only IsCurrentArticleFbu changes. A setting not
             // listed here is not carried into the new object.

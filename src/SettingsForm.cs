@@ -15,7 +15,7 @@ namespace DRAMEVAN
         private Label lblSiteId;
         private TextBox txtSiteId;
         private CheckBox chkTolerance;
-        private CheckBox chkBigWeighingSCale;
+        private CheckBox chkBigWeighingScale;
         private CheckBox chkByPassWeightScale;
         private CheckBox chkEnableFbuArticle;
         private Button btnSave;
@@ -36,7 +36,7 @@ namespace DRAMEVAN
             UserConfig config = _configService.CurrentConfig;
             txtSiteId.Text = config.SiteID;
             chkTolerance.Checked = config.EnableTolerance;
-            chkBigWeighingSCale.Checked = config.BigWeighingScale;
+            chkBigWeighingScale.Checked = config.BigWeighingScale;
             chkByPassWeightScale.Checked = config.ByPassWeighingScale;
             chkEnableFbuArticle.Checked = config.EnableFbuArticle;
         }
@@ -54,7 +54,7 @@ namespace DRAMEVAN
             {
                 SiteID = txtSiteId.Text.Trim(),
                 EnableTolerance = chkTolerance.Checked,
-                BigWeighingScale = chkBigWeighingSCale.Checked,
+                BigWeighingScale = chkBigWeighingScale.Checked,
                 ByPassWeighingScale = chkByPassWeightScale.Checked,
                 EnableFbuArticle = chkEnableFbuArticle.Checked
             };
@@ -100,7 +100,7 @@ namespace DRAMEVAN
             lblSiteId = new Label();
             txtSiteId = new TextBox();
             chkTolerance = new CheckBox();
-            chkBigWeighingSCale = new CheckBox();
+            chkBigWeighingScale = new CheckBox();
             chkByPassWeightScale = new CheckBox();
             chkEnableFbuArticle = new CheckBox();
             btnSave = new Button();
@@ -129,19 +129,19 @@ namespace DRAMEVAN
             chkTolerance.Size = new System.Drawing.Size(108, 17);
             chkTolerance.Text = "Enable Tolerance";
             // 
-            // chkBigWeighingSCale
+            // chkBigWeighingScale
             // 
-            chkBigWeighingSCale.AutoSize = true;
-            chkBigWeighingSCale.Location = new System.Drawing.Point(90, 90);
-            chkBigWeighingSCale.Name = "chkBigDevice";
-            chkBigWeighingSCale.Size = new System.Drawing.Size(130, 17);
-            chkBigWeighingSCale.Text = "Big Weighing Scale";
+            chkBigWeighingScale.AutoSize = true;
+            chkBigWeighingScale.Location = new System.Drawing.Point(90, 90);
+            chkBigWeighingScale.Name = "chkBigWeighingScale";
+            chkBigWeighingScale.Size = new System.Drawing.Size(130, 17);
+            chkBigWeighingScale.Text = "Big Weighing Scale";
             // 
             // chkByPassWeightScale
             // 
             chkByPassWeightScale.AutoSize = true;
             chkByPassWeightScale.Location = new System.Drawing.Point(90, 120);
-            chkByPassWeightScale.Name = "chkBigDevice";
+            chkByPassWeightScale.Name = "chkByPassWeightScale";
             chkByPassWeightScale.Size = new System.Drawing.Size(130, 17);
             chkByPassWeightScale.Text = "Bypass Weighing Scale";
             // 
@@ -177,7 +177,7 @@ namespace DRAMEVAN
             Controls.Add(lblSiteId);
             Controls.Add(txtSiteId);
             Controls.Add(chkTolerance);
-            Controls.Add(chkBigWeighingSCale);
+            Controls.Add(chkBigWeighingScale);
             Controls.Add(chkByPassWeightScale);
             Controls.Add(chkEnableFbuArticle);
             Controls.Add(btnSave);

@@ -1424,7 +1424,7 @@ namespace DRAMEVAN.SQLiteDb
                         // One parameter per id, for example three ids give "@p0,@p1,@p2". Very
                         // large batches can go over SQLite's limit on the number of host
                         // parameters, so batchSize bounds this.
-                        string inClause = string.Join(",", idList.Select((x, e) => $"@p{e}"));
+                        string inClause = string.Join(",", idList.Select((id, i) => $"@p{i}"));
                         string query = $@"UPDATE MODELLogs
                                   SET sync_status = 1, synced_at = CURRENT_TIMESTAMP
                                   WHERE Id IN ({inClause})";
@@ -1465,7 +1465,7 @@ namespace DRAMEVAN.SQLiteDb
                     {
                         // This is the same scheme as the carton version, with long ids to match
                         // the DailyLog Id read as Int64.
-                        string inClause = string.Join(",", idList.Select((x, e) => $"@p{e}"));
+                        string inClause = string.Join(",", idList.Select((id, i) => $"@p{i}"));
                         string query = $@"UPDATE DailyLogs
                                   SET sync_status = 1, synced_at = CURRENT_TIMESTAMP
                                   WHERE Id IN ({inClause})";

@@ -134,10 +134,10 @@ namespace DRAMEVAN.UI.Controls
         }
         private void CbSearchable_DropDownClosed(object? sender, EventArgs e)
         {
-            var CurrentText = cbSearchable.Text;
+            var currentText = cbSearchable.Text;
             bool isValidSelection = cbSearchable.SelectedIndex >= 0 && cbSearchable.SelectedIndex < cbSearchable.Items.Count;
 
-            bool isUserSelectedSomething = !String.IsNullOrEmpty(CurrentText);
+            bool isUserSelectedSomething = !String.IsNullOrEmpty(currentText);
 
             // An empty or unlisted entry is reset to the first item and the sentinel text rather
             // than being left in the box.
@@ -150,7 +150,7 @@ namespace DRAMEVAN.UI.Controls
             }
 
             // Closing on the sentinel is treated as no choice, so DropDownClosed is not raised.
-            bool isDefaultTextSelected = CurrentText.Equals(_comboBoxDefaultText, StringComparison.OrdinalIgnoreCase);
+            bool isDefaultTextSelected = currentText.Equals(_comboBoxDefaultText, StringComparison.OrdinalIgnoreCase);
             if (isDefaultTextSelected)
             {
                 return;
