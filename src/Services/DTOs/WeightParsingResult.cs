@@ -11,12 +11,12 @@ namespace DRAMEVAN.Services.DTOs
         public string SuccessMessage { get; }
         public string FailureMessage { get; }
 
-        public WeightParsingResult(bool Success, double Weight, string Message, string Detail)
+        public WeightParsingResult(bool success, double weight, string successMessage, string failureMessage)
         {
-            this.Success = Success;
-            this.Weight = Weight;
-            SuccessMessage = Message;
-            FailureMessage = Detail;
+            Success = success;
+            Weight = weight;
+            SuccessMessage = successMessage;
+            FailureMessage = failureMessage;
         }
     }
 }

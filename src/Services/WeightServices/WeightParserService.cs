@@ -23,10 +23,10 @@ public class WeightParserService(ConfigService configService)
             // Empty input often means the other scale type is connected, so the hint names the
             // opposite scale.
             var emptyResult = new WeightParsingResult(
-                Success: false,
-                Weight: 0,
-                Message: null,
-                Detail: _configService.CurrentConfig.BigWeighingScale
+                success: false,
+                weight: 0,
+                successMessage: null,
+                failureMessage: _configService.CurrentConfig.BigWeighingScale
                     ? "No data received. Connected device might be a SMALL weighing scale."
                     : "No data received. Connected device might be a BIG weighing scale."
             );
@@ -54,10 +54,10 @@ public class WeightParserService(ConfigService configService)
         }
 
         var result = new WeightParsingResult(
-            Success: success,
-            Weight: success ? weight : 0,
-            Message: success ? $"Machine connected ({connectedScaleName} Scale)" : null,
-            Detail: success ? null : $"No data parsed. Possibly {missingScaleName} scale connected."
+            success: success,
+            weight: success ? weight : 0,
+            successMessage: success ? $"Machine connected ({connectedScaleName} Scale)" : null,
+            failureMessage: success ? null : $"No data parsed. Possibly {missingScaleName} scale connected."
         );
 
         WeightParsed?.Invoke(result);
