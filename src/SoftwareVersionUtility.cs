@@ -21,10 +21,7 @@ namespace DRAMEVAN
         {
             webClient.Credentials = new NetworkCredential(UserName, Pass);
             //Check Version From SVN Server
-            string GetVersionFromSVN;
-            GetVersionFromSVN = await webClient.DownloadStringTaskAsync(SvnUrlPKG_softVersion);
-
-            return GetVersionFromSVN;
+            return await webClient.DownloadStringTaskAsync(SvnUrlPKG_softVersion);
         }
 
     }

@@ -739,9 +739,7 @@ namespace DRAMEVAN.SQLiteDb
         /// </summary>
         public long InsertSkuLog(SKULog log)
         {
-            // The captured variable only carries the id out of the lambda. On failure the catch
-            // returns 0, so 0 means "not inserted".
-            long insertedId = 0;
+            // On failure the catch returns 0, so 0 means "not inserted".
             return ExecuteWithWriteLock(() =>
             {
                 try
@@ -765,10 +763,8 @@ namespace DRAMEVAN.SQLiteDb
                             cmd.Parameters.AddWithValue("@QR", log.QR ?? "");
                             cmd.Parameters.AddWithValue("@LastAccessedAt", DateTime.Now);
 
-                            insertedId = ExecuteInsertAndGetId(cmd);
+                            return ExecuteInsertAndGetId(cmd);
                         }
-
-                        return insertedId;
                     }
                 }
                 catch (Exception ex)
@@ -781,7 +777,6 @@ namespace DRAMEVAN.SQLiteDb
 
         public long InsertModelLog(ModelLog log)
         {
-            long insertedId = 0;
             return ExecuteWithWriteLock(() =>
             {
                 try
@@ -815,10 +810,8 @@ namespace DRAMEVAN.SQLiteDb
                             // A null SYNCED_AT is stored as SQL NULL, not as an empty string.
                             cmd.Parameters.AddWithValue("@SYNCED_AT", log.SYNCED_AT ?? (object)DBNull.Value);
 
-                            insertedId = ExecuteInsertAndGetId(cmd);
+                            return ExecuteInsertAndGetId(cmd);
                         }
-
-                        return insertedId;
                     }
                 }
                 catch (Exception ex)
@@ -833,7 +826,6 @@ namespace DRAMEVAN.SQLiteDb
         {
             return ExecuteWithWriteLock(() =>
             {
-                long insertedId=0;
                 try
                 {
                     using (var conn = _connectionFactory.CreateOpenConnection())
@@ -866,10 +858,8 @@ namespace DRAMEVAN.SQLiteDb
                             cmd.Parameters.AddWithValue("@MARKET_PLACE", log.MARKET_PLACE ?? "");
                             cmd.Parameters.AddWithValue("@PC_NAME", log.PC_NAME ?? "");
 
-                            insertedId=ExecuteInsertAndGetId(cmd);
+                            return ExecuteInsertAndGetId(cmd);
                         }
-
-                        return insertedId;
                     }
                 }
                 catch (Exception ex)
@@ -1206,8 +1196,7 @@ namespace DRAMEVAN.SQLiteDb
                     cmd.Parameters.AddWithValue("@PO_NO", po);
                     cmd.Parameters.AddWithValue("@PO_SKU", sku);
 
-                    object result = cmd.ExecuteScalar();
-                    return Convert.ToInt32(result);
+                    return Convert.ToInt32(cmd.ExecuteScalar());
                 }
             }
             catch (Exception ex)

@@ -398,11 +398,9 @@ public class ScaningService(SKULog skuLog, ConfigService configService, SqLiteDb
     /// </summary>
     public void FetchCounts()
     {
-        var itemCount = _liteDb.GetItemCount(_skuLog.FNSKU, _skuLog.MARKET_PLACE);
-        ItemCount = itemCount;
+        ItemCount = _liteDb.GetItemCount(_skuLog.FNSKU, _skuLog.MARKET_PLACE);
 
-        var boxCount = _liteDb.GetBoxCount(_skuLog.MARKET_PLACE, _skuLog.ModelNo);
-        BoxCount = boxCount;
+        BoxCount = _liteDb.GetBoxCount(_skuLog.MARKET_PLACE, _skuLog.ModelNo);
         // The stored tolerance is loaded only when checking is on. Otherwise the range already set
         // is kept.
         if (_configService.CurrentConfig.EnableTolerance)
